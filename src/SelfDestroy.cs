@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SelfDestroy : MonoBehaviour
+{
+    public void InitiateSelfDestruction()
+    {
+        Destroy(this.gameObject);
+    }
+}
