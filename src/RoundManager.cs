@@ -24,15 +24,19 @@ public class RoundManager : MonoBehaviour {
     }
 
     public void PlayAudio_Fight() {
+        SoundManager.instance.RandomizeSfx(fight1, fight2);
     }
 
     public void PlayAudio_Round() {
 
         if (gameLoop.currentRound == 1) {
+            SoundManager.instance.PlaySingle(round1);
         }
         if (gameLoop.currentRound == 2) {
+            SoundManager.instance.PlaySingle(round2);
         }
         if (gameLoop.currentRound == 3) {
+            SoundManager.instance.PlaySingle(round3);
         }
     }
 

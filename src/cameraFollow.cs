@@ -15,6 +15,8 @@ public class cameraFollow : MonoBehaviour
 
     void OnEnable()
     {
+        EventManager.StartListening("GameOver", gameOver);
+        EventManager.StartListening("Restart", restart);
     }
 
     void OnDisable()
@@ -30,7 +32,7 @@ public class cameraFollow : MonoBehaviour
         print("LEN:" +targetObj.GetLength(0));
 
         startingPositionOfCamera = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-        startingRotationOfCamera = new Vector3(this.transform.rotation.x, this.transform.rotation.y, this.transform.rotation.z);
+        startingRotationOfCamera = this.transform.eulerAngles;
     }
 	// Update is called once per frame
 	void Update ()
@@ -71,7 +73,7 @@ public class cameraFollow : MonoBehaviour
     {
         isGameOver = false;
         this.transform.position = startingPositionOfCamera;
-        this.transform.Rotate(startingRotationOfCamera);
+        this.transform.eulerAngles = startingRotationOfCamera;
     }
 
     Vector3 findMidPoint()
