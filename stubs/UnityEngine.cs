@@ -485,6 +485,8 @@ namespace UnityEngine {
                 if (component is Selectable control)
                     screen.Append(control is Toggle toggle ? (toggle.isOn ? " [toggle on" : " [toggle off") : " [button")
                         .Append(control.interactable ? "]" : ", locked]");
+                if (component is Animator animator && animator.state != null) screen.Append(" playing ").Append(animator.state);
+                if (component is ParticleSystem particles && particles.isPlaying) screen.Append(" particles on");
                 if (component is Image image)
                     screen.AppendFormat(" image {0} filled {1:0%}", image.sprite ? image.sprite.name : "blank", image.fillAmount);
             }
