@@ -402,8 +402,7 @@ namespace UnityEngine {
             int first = objects.Count;
             building = true;
             try { build(); } finally { building = false; }
-            foreach (GameObject go in objects.Skip(first).ToList())
-                if (go && go.activeInHierarchy) foreach (Component component in go.components.ToList()) Wake(component);
+            wakeAll(objects.Skip(first).ToList());
         }
 
         /// <summary>
@@ -453,19 +452,18 @@ namespace UnityEngine {
         /// A player's click on the active Button or Toggle of that name, inside a frame. It does
         /// nothing where the control can't be pressed.
         /// </summary>
-        public static bool Click(string name) {
+        public static void Click(string name) {
             GameObject go = GameObject.Find(name);
             Selectable control = go ? go.GetComponent<Selectable>() : null;
             if (!control) {
                 Debug.Log("No button or toggle on screen named " + name);
-                return false;
+                return;
             }
             Frame(() => {
                 if (!control.interactable) Debug.Log(name + " can't be pressed now");
                 else if (control is Toggle toggle) toggle.isOn = !toggle.isOn;
                 else ((Button)control).onClick.Invoke();
             });
-            return true;
         }
 
         /// <summary>
@@ -510,6 +508,11 @@ namespace UnityEngine {
                 Call(component, "Awake");
             }
             if (component.isEnabled && component) Call(component, "OnEnable");
+        }
+
+        static void wakeAll(List<GameObject> made) {
+            foreach (GameObject go in made)
+                if (go && go.activeInHierarchy) foreach (Component component in go.components.ToList()) Wake(component);
         }
 
         internal static void Activate(GameObject go, bool active) {
@@ -586,8 +589,7 @@ namespace UnityEngine {
                         if (value is Object asset && copies.TryGetValue(asset, out Object inCopy)) field.SetValue(component, inCopy);
                         else if (value is UnityEventBase) field.SetValue(component, Activator.CreateInstance(value.GetType()));
                     }
-            foreach (GameObject go in copy.Tree().ToList())
-                if (go.activeInHierarchy) foreach (Component component in go.components.ToList()) Wake(component);
+            wakeAll(copy.Tree().ToList());
             return (T)copies[original];
         }
 
