@@ -120,7 +120,8 @@ public class Player : MonoBehaviour {
 
             LastUsedWeapon = "BLOCK";
             // In realtime mode a block lapses after 5 s unless a later move has already cleared
-            // isGuarding.
+            // isGuarding; an earlier block's timer is dropped.
+            CancelInvoke("unGuard");
             if (gameLoop.isRealtime)
                 Invoke("unGuard", 5);
         }

@@ -98,6 +98,7 @@ public class SoundManager : MonoBehaviour
     public void PlaySingle(AudioClip clip)
     {
         AudioSource audioChanSelected = getAvailableAudioSource(maxSfxChans);
+        audioChanSelected.pitch = 1f;
         audioChanSelected.clip = clip;
         audioChanSelected.Play();
 

@@ -152,7 +152,11 @@ namespace UnityEngine {
 
     public class MonoBehaviour : Behaviour {
         public void Invoke(string methodName, float time) {
-            Engine.Schedule(this, time, () => Engine.Call(this, methodName));
+            Engine.Schedule(this, time, () => Engine.Call(this, methodName), methodName);
+        }
+
+        public void CancelInvoke(string methodName) {
+            Engine.timers.RemoveAll(timer => ReferenceEquals(timer.owner, this) && timer.method == methodName);
         }
 
         public static void print(object message) { Debug.Log(message); }
@@ -356,7 +360,7 @@ namespace UnityEngine {
     public static class Engine {
         public const float FrameTime = 1 / 30f;
 
-        internal class Timer { public Component owner; public float due; public Action act; }
+        internal class Timer { public Component owner; public float due; public Action act; public string method; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
@@ -497,8 +501,8 @@ namespace UnityEngine {
                 .Where(c => c.awoken && c.isEnabled).ToList().Where(c => c);
         }
 
-        internal static void Schedule(Component owner, float delay, Action act) {
-            timers.Add(new Timer { owner = owner, due = Time.time + delay, act = act });
+        internal static void Schedule(Component owner, float delay, Action act, string method = null) {
+            timers.Add(new Timer { owner = owner, due = Time.time + delay, act = act, method = method });
         }
 
         internal static void Wake(Component component) {

@@ -37,6 +37,15 @@ public class FightTests : GameTest {
         Assert.NotNull(GameObject.Find("Player2Shield"));
         Engine.Wait(0.2f);
         Assert.Null(GameObject.Find("Player2Shield"));
+
+        // A new guard gets its own five seconds, whatever the earlier one had left.
+        Engine.Click("Block2");
+        Engine.Wait(1);
+        Engine.Click("Single2");
+        Engine.Wait(1);
+        Engine.Click("Block2");
+        Engine.Wait(3.5f);
+        Assert.NotNull(GameObject.Find("Player2Shield"));
     }
 
     [Fact]
