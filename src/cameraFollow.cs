@@ -8,8 +8,6 @@ public class cameraFollow : MonoBehaviour
     private float maxDistance = 22f;
     private float minDistance = 8f;
 
-    private Vector3 tmpV3;
-
     private Vector3 startingPositionOfCamera;
     private Vector3 startingRotationOfCamera;
 
@@ -31,7 +29,7 @@ public class cameraFollow : MonoBehaviour
         targetObj = GameObject.FindGameObjectsWithTag("Player");
         print("LEN:" +targetObj.GetLength(0));
 
-        startingPositionOfCamera = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
+        startingPositionOfCamera = this.transform.position;
         startingRotationOfCamera = this.transform.eulerAngles;
     }
 	// Update is called once per frame
@@ -52,16 +50,16 @@ public class cameraFollow : MonoBehaviour
 
     float findDistance()
     {
-        float _temp = Vector3.Distance(targetObj[1].transform.position, targetObj[0].transform.position);
-        if(_temp> maxDistance)
+        float distance = Vector3.Distance(targetObj[1].transform.position, targetObj[0].transform.position);
+        if(distance> maxDistance)
         {
-            _temp = maxDistance;
+            distance = maxDistance;
         }
-        if(_temp< minDistance)
+        if(distance< minDistance)
         {
-            _temp = minDistance;
+            distance = minDistance;
         }
-        return _temp;
+        return distance;
     }
 
     void SetCameraPos()
@@ -78,10 +76,7 @@ public class cameraFollow : MonoBehaviour
 
     Vector3 findMidPoint()
     {
-        Vector3 _temp = new Vector3();
-
-        _temp = (targetObj[0].transform.position + targetObj[1].transform.position) * 0.5f;
-        return _temp;
+        return (targetObj[0].transform.position + targetObj[1].transform.position) * 0.5f;
     }
 
     void gameOver()
@@ -101,27 +96,20 @@ public class cameraFollow : MonoBehaviour
             opponent = targetObj[0];
         }
 
-        Vector3 v3_2 = new Vector3(player.transform.position.x, 3, findMidPoint().z);
-
-
-        Vector3 v3_3 = new Vector3(30, transform.rotation.y, transform.rotation.z);
-
+        Vector3 closeUpPosition = new Vector3(player.transform.position.x, 3, findMidPoint().z);
 
         this.transform.DOLookAt(opponent.transform.position, 1, AxisConstraint.X);
-        this.transform.DOMove(v3_2, 0.5f, false).OnComplete(()=>loo());
+        this.transform.DOMove(closeUpPosition, 0.5f, false).OnComplete(lookAtOpponent);
     }
-    void loo()
+    void lookAtOpponent()
     {
-        GameObject player = null;
         GameObject opponent = null;
         if (gameLoop.Player1sTurn)
         {
-            player = targetObj[0];
             opponent = targetObj[1];
         }
         else
         {
-            player = targetObj[1];
             opponent = targetObj[0];
         }
         this.transform.DOLookAt(opponent.transform.position, 1, AxisConstraint.X);

@@ -220,24 +220,10 @@ namespace UnityEngine {
     }
 
     public struct Quaternion {
-        public float x, y, z, w;
         public Vector3 eulerAngles;
 
-        /// <summary>
-        /// Turns about z, then x, then y, as Unity applies Euler angles in degrees.
-        /// </summary>
         public static Quaternion Euler(Vector3 euler) {
-            float halfRadians = MathF.PI / 360;
-            float cx = MathF.Cos(euler.x * halfRadians), sx = MathF.Sin(euler.x * halfRadians);
-            float cy = MathF.Cos(euler.y * halfRadians), sy = MathF.Sin(euler.y * halfRadians);
-            float cz = MathF.Cos(euler.z * halfRadians), sz = MathF.Sin(euler.z * halfRadians);
-            return new Quaternion {
-                eulerAngles = euler,
-                x = cy * sx * cz + sy * cx * sz,
-                y = sy * cx * cz - cy * sx * sz,
-                z = cy * cx * sz - sy * sx * cz,
-                w = cy * cx * cz + sy * sx * sz
-            };
+            return new Quaternion { eulerAngles = euler };
         }
     }
 
