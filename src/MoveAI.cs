@@ -63,10 +63,7 @@ public class MoveAI : MonoBehaviour {
     }
 
     float findDistance() {
-        float distance = Vector3.Distance(targetObj[1].transform.position, targetObj[0].transform.position);
-
-
-        return distance;
+        return Vector3.Distance(targetObj[1].transform.position, targetObj[0].transform.position);
     }
 
 }

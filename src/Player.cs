@@ -201,10 +201,8 @@ public class Player : MonoBehaviour {
 
     bool isItMyTurn {
         get {
-            bool bol=false;
             // True only while alive and the shared turn flag matches this fighter's side.
-            if (isPlayerAlive && isPlayer1 == gameLoop.Player1sTurn) bol = true;
-            return bol;
+            return isPlayerAlive && isPlayer1 == gameLoop.Player1sTurn;
         }
     }
 

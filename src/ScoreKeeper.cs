@@ -88,8 +88,7 @@ public class ScoreKeeper : PersistantSingleton<ScoreKeeper>
                     if (!IsSpikeUnlocked)
                     {
                         IsSpikeUnlocked = achivements[_iter].Completed;
-                        double temp = ((achivements[_iter].PercentageCompleted * 25) / 100.0);
-                        SpikeStatus = System.Convert.ToInt32(temp);
+                        SpikeStatus = System.Convert.ToInt32(achivements[_iter].PercentageCompleted * 25 / 100.0);
                         PlayerPrefs.SetInt("SPIKE_STATUS", SpikeStatus);
                         PlayerPrefs2.SetBool("IS_SPIKE_UNLOCKED", IsSpikeUnlocked);
                     }
@@ -112,8 +111,7 @@ public class ScoreKeeper : PersistantSingleton<ScoreKeeper>
                     if (!IsAxeUnlocked)
                     {
                         IsAxeUnlocked = achivements[_iter].Completed;
-                        double temp = ((achivements[_iter].PercentageCompleted * 25) / 100.0);
-                        AxeStatus = System.Convert.ToInt32(temp);
+                        AxeStatus = System.Convert.ToInt32(achivements[_iter].PercentageCompleted * 25 / 100.0);
                         PlayerPrefs.SetInt("AXE_STATUS", AxeStatus);
                         PlayerPrefs2.SetBool("IS_AXE_UNLOCKED", IsAxeUnlocked);
                         
@@ -271,7 +269,7 @@ public class ScoreKeeper : PersistantSingleton<ScoreKeeper>
         }
         else
         {
-            double progressStep = ((double)_progressStep / 25.0) * 100.0;
+            double progressStep = (_progressStep / 25.0) * 100.0;
             NPBinding.GameServices.ReportProgressWithGlobalID(_identifier, progressStep,
                 new Achievement.ReportProgressCompletion(achivementReportCompleted));
         }
