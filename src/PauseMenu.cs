@@ -84,10 +84,10 @@ public class PauseMenu : MonoBehaviour {
     /// </summary>
     public void ReMatch() {
         var eventKey = "Start";
-        var Dictionary = new Dictionary<string, object>();
-        Dictionary.Add("StartedFrom", "PauseMenu");
+        var eventData = new Dictionary<string, object>();
+        eventData.Add("StartedFrom", "PauseMenu");
 
-    UnityEngine.Analytics.Analytics.CustomEvent(eventKey, Dictionary);
+    UnityEngine.Analytics.Analytics.CustomEvent(eventKey, eventData);
 
         TogglePause();
         

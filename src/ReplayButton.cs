@@ -20,10 +20,10 @@ public class ReplayButton : MonoBehaviour {
     void buttonPressed() {
 
         var eventKey = "Start";
-        var Dictionary = new Dictionary<string, object>();
-        Dictionary.Add("StartedFrom", "GameOver");
+        var eventData = new Dictionary<string, object>();
+        eventData.Add("StartedFrom", "GameOver");
 
-        UnityEngine.Analytics.Analytics.CustomEvent(eventKey, Dictionary);
+        UnityEngine.Analytics.Analytics.CustomEvent(eventKey, eventData);
 
         EventManager.TriggerEvent("ReMatch");
         

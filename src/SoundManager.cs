@@ -126,13 +126,13 @@ public class SoundManager : MonoBehaviour
 
     AudioSource getAvailableAudioSource(int tryCount)
     {
-        int seed = 1;
+        int attempt = 1;
         bool notFound = true;
         int randomVal=0;
         AudioSource resultAudioSrc = sfxChanArray[0];
         while (notFound)
         {
-            seed++;
+            attempt++;
             randomVal = Random.Range(0,maxSfxChans);
             resultAudioSrc = sfxChanArray[randomVal];
             if (resultAudioSrc.isPlaying)
@@ -143,7 +143,7 @@ public class SoundManager : MonoBehaviour
             {
                 notFound = false;
             }
-            if (tryCount==seed)
+            if (tryCount==attempt)
             {
                 notFound = false;
             }
